@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 
 namespace Renrevel
 {
-    public class Events
+    namespace Events
     {
         // LAUNCH EVENTS
         public class DeeplinkReceivedEvent

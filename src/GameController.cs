@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -15,6 +16,7 @@ namespace Renrevel
         protected bool _gameIsPaused;
         protected float _bestTime = -1f;
         protected float _timePassed;
+        protected int _selectedColor = Constants.NONE;
 
         protected GameController() : base()
         {
@@ -29,6 +31,8 @@ namespace Renrevel
             EventManager.Subscribe<Events.RequestLeaveGameEvent>(OnGameLeaveRequested);
             EventManager.Subscribe<Events.RequestRestartGameEvent>(OnGameRestartRequested);
             EventManager.Subscribe<Events.RequestStartNextLevelEvent>(OnNextLevelRequested);
+            EventManager.Subscribe<Events.ColorPaletteClickedEvent>(OnColorPaletteClicked);
+            EventManager.Subscribe<Events.BoardUnitClickedEvent>(OnBoardUnitClicked);
         }
 
         protected virtual void OnDisable()
@@ -40,6 +44,8 @@ namespace Renrevel
             EventManager.Unsubscribe<Events.RequestLeaveGameEvent>(OnGameLeaveRequested);
             EventManager.Unsubscribe<Events.RequestRestartGameEvent>(OnGameRestartRequested);
             EventManager.Unsubscribe<Events.RequestStartNextLevelEvent>(OnNextLevelRequested);
+            EventManager.Unsubscribe<Events.ColorPaletteClickedEvent>(OnColorPaletteClicked);
+            EventManager.Unsubscribe<Events.BoardUnitClickedEvent>(OnBoardUnitClicked);
         }
 
         protected virtual void Start()
@@ -195,6 +201,41 @@ namespace Renrevel
                 _gameIsFinished = true;
                 EventManager.Invoke(new Events.GameFinishedEvent { GameTime = _timePassed, IsNewRecord = _timePassed < _bestTime });
             }
+        }
+
+        protected virtual void OnColorPaletteClicked(Events.ColorPaletteClickedEvent evt)
+        {
+            _selectedColor = evt.ButtonValue;
+        }
+
+        protected virtual void OnBoardUnitClicked(Events.BoardUnitClickedEvent evt)
+        {
+            Cell cell = Grid.CellAt(evt.UnitID);
+
+            if (_selectedColor == Constants.NONE || !cell.IsMutable)
+            {
+                return;
+            }
+
+            if (evt.IsLongClick)
+            {
+                if (!cell.IsSet)
+                {
+                    EventManager.Invoke(new Events.RequestExecuteCommandEvent { Command = new SetCellUserCandidateCommand(cell, _selectedColor) });
+                }
+                return;
+            }
+
+            int value = cell.CellValue == _selectedColor ? Constants.NONE : _selectedColor;
+            Cell conflict = value == Constants.NONE ? null : cell.Row.Cells.Concat(cell.Column.Cells).Concat(cell.Box.Cells).FirstOrDefault(c => c != cell && c.CellValue == value);
+
+            if (conflict != null)
+            {
+                EventManager.Invoke(new Events.BoardUnitConflictEvent { ID = cell.CellID, ConflictID = conflict.CellID });
+                return;
+            }
+
+            EventManager.Invoke(new Events.RequestExecuteCommandEvent { Command = new SetCellValueCommand(cell, value) });
         }
 
         protected virtual void OnGameFinished(Events.GameFinishedEvent evt)

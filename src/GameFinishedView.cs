@@ -154,7 +154,7 @@ namespace Renrevel
                                         {"Version", Application.version},
                                         {"Language", Settings.Language.ToString()}
                                     });
-                                SingleInstance<ShareManager>.Instance.ShareAsText(_levelToSubmit, _timeStringFormat);
+                                SingleInstance<ShareManager>.Instance.ShareAsText(_levelToSubmit + 1, _timeStringFormat);
                                 }
                         });
                     }

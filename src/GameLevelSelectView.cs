@@ -46,7 +46,7 @@ namespace Renrevel
             {
                 EventManager.Invoke(new Events.RequestPopupWindowEvent()
                 {
-                    Message = Locale.LocalizationManager.Instance.GetLocalizedValue(Locale.LocalizationKey.UI_LOADING_GAME),
+                    Message = SingleInstance<Locale.LocalizationManager>.Instance.GetLocalizedValue(Locale.LocalizationKey.UI_LOADING_GAME),
                     ButtonAText = string.Empty,
                     ButtonBText = string.Empty,
                     CallbackA = null,
@@ -54,7 +54,7 @@ namespace Renrevel
                     ImageType = PopupImageType.SAVE_GAME
                 });
 
-                SocialManager.Instance.ReadSaveGame("SFP", (bool success, float time, string maxLevel) =>
+                SingleInstance<SocialManager>.Instance.ReadSaveGame("SFP", (bool success, float time, string maxLevel) =>
                 {
                     if (success)
                     {
@@ -205,7 +205,7 @@ namespace Renrevel
             StopAllCoroutines();
 
             Settings.CurrentLevel = elementValue;
-            SceneManager.Instance.LoadScene("03_Singleplayer", $"{Locale.LocalizationManager.Instance.GetLocalizedValue(Locale.LocalizationKey.UI_LEVEL)} {Settings.CurrentLevel + 1:D2}");
+            SingleInstance<SceneManager>.Instance.LoadScene("03_Singleplayer", $"{SingleInstance<Locale.LocalizationManager>.Instance.GetLocalizedValue(Locale.LocalizationKey.UI_LEVEL)} {Settings.CurrentLevel + 1:D2}");
         }
     }
 }

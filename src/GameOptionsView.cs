@@ -65,6 +65,12 @@ namespace Renrevel
 
             UpdateButtonToggleState();
             SetSubButtonsStartPosition();
+            EventManager.Subscribe<Events.RequestContinueGameEvent>(OnGameContinueRequested);
+        }
+
+        private void OnDisable()
+        {
+            EventManager.Unsubscribe<Events.RequestContinueGameEvent>(OnGameContinueRequested);
         }
 
         private void Update()
@@ -76,13 +82,13 @@ namespace Renrevel
                     return;
                 }
 
-                Locale.LocalizationKey localKey = (viewController is MainMenuViewController) ? Locale.LocalizationKey.UI_QUIT_APP : Locale.LocalizationKey.UI_LEAVE_GAME;
+                Locale.LocalizationKey localKey = (viewController is MainMenuViewController) ? Locale.LocalizationKey.UI_LEAVE_CONFIRM : Locale.LocalizationKey.UI_LEAVE_GAME_CONFIRM;
 
                 EventManager.Invoke(new Events.RequestPopupWindowEvent()
                 {
-                    Message = Locale.LocalizationManager.Instance.GetLocalizedValue(localKey),
-                    ButtonAText = Locale.LocalizationManager.Instance.GetLocalizedValue(Locale.LocalizationKey.UI_YES),
-                    ButtonBText = Locale.LocalizationManager.Instance.GetLocalizedValue(Locale.LocalizationKey.UI_NO),
+                    Message = SingleInstance<Locale.LocalizationManager>.Instance.GetLocalizedValue(localKey),
+                    ButtonAText = SingleInstance<Locale.LocalizationManager>.Instance.GetLocalizedValue(Locale.LocalizationKey.UI_YES),
+                    ButtonBText = SingleInstance<Locale.LocalizationManager>.Instance.GetLocalizedValue(Locale.LocalizationKey.UI_NO),
                     CallbackA = () =>
                     {
                         EventManager.Invoke<Events.RequestLeaveGameEvent>();

@@ -39,7 +39,7 @@ namespace Renrevel
                 { "Version", Application.version },
                 { "Language", Settings.Language.ToString() }
                 });
-                ShareManager.Instance.ShareWithScreenshot(_filePath, _level, _time);
+                SingleInstance<ShareManager>.Instance.ShareWithScreenshot(_filePath, _level, _time);
             }
         }
 

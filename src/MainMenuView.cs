@@ -3,7 +3,6 @@ namespace Renrevel
     using System;
     using System.Collections;
     using UnityEngine;
-    using GridInfo;
     using Events;
 
     public class MainMenuView : IView

@@ -5,7 +5,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Events;
+using Renrevel.Events;
 
 namespace Renrevel.Locale
 {

@@ -1,0 +1,16 @@
+using UnityEngine.UI;
+
+namespace Renrevel
+{
+    public class SceneManager : SinglePersistentInstance
+    {
+        [UnityEngine.SerializeField]
+        private Text titleLabel;
+
+        public void LoadScene(string scene, string title)
+        {
+            titleLabel.text = title;
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        }
+    }
+}
