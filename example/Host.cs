@@ -94,6 +94,10 @@ namespace Renrevel.Example
 
         private static void Solve(bool step)
         {
+            if (UnityEngine.Object.FindObjectOfType<GameController>() == null)
+            {
+                throw new InvalidOperationException("no board to solve");
+            }
             new NakedSingleSolver(new HiddenSingleSolver(new NakedPairSolver(new HiddenPairSolver(new PointingPairTripleSolver(
                 new BoxLineSolver(new NakedTripleSolver(new HiddenTripleSolver(new XWingSolver(new SwordFishSolver(
                 new NakedQuadSolver(new HiddenQuadSolver(new JellyFishSolver(new NakedQuintSolver(new HiddenQuintSolver(
