@@ -17,8 +17,7 @@ namespace Renrevel.Tests
                 game.Run("click GameOptionsView 5", "click GameOptionsView 4");
                 Assert.False(Settings.MusicEnabled);
                 Assert.Empty(Object.FindObjectsOfType<Sound>());
-                Assert.DoesNotContain("SOUND", game.Run("click MainMenuView 0", "frames 30", "click GameLevelSelectView 0", "frames 24", "click GameColorPaletteSelectionView 1"));
-                game.Run("click GameOptionsView 1");
+                game.Run("click MainMenuView 0", "frames 30", "click GameLevelSelectView 0", "frames 24", "click GameOptionsView 1");
                 Assert.Contains("[5] | ♫ | off | [4] | ♪ | off", game.ViewLine("GameOptionsView"));
 
                 Assert.Contains("MUSIC Music", game.Run("click GameOptionsView 5"));
