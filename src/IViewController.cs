@@ -16,6 +16,7 @@ namespace Renrevel
         protected virtual void OnEnable()
         {
             EventManager.Subscribe<Events.SettingsChangedEvent>(OnSettingsChanged);
+            EventManager.Subscribe<Events.RequestLeaveGameEvent>(OnLeaveRequested);
             EventManager.Subscribe<Events.RequestPopupWindowEvent>(OnPopupWindowRequested);
             EventManager.Subscribe<Events.RequestPopupWindowCloseEvent>(OnPopupWindowCloseRequested);
         }
@@ -23,6 +24,7 @@ namespace Renrevel
         protected virtual void OnDisable()
         {
             EventManager.Unsubscribe<Events.SettingsChangedEvent>(OnSettingsChanged);
+            EventManager.Unsubscribe<Events.RequestLeaveGameEvent>(OnLeaveRequested);
             EventManager.Unsubscribe<Events.RequestPopupWindowEvent>(OnPopupWindowRequested);
             EventManager.Unsubscribe<Events.RequestPopupWindowCloseEvent>(OnPopupWindowCloseRequested);
         }
@@ -69,6 +71,10 @@ namespace Renrevel
         {
             GetView<T>().Close();
             EventManager.Invoke<Events.ViewClosedEvent<T>>();
+        }
+
+        protected virtual void OnLeaveRequested(Events.RequestLeaveGameEvent evt)
+        {
         }
 
         private void ApplyScreenRotationLock()

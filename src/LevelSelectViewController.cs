@@ -2,19 +2,7 @@ namespace Renrevel
 {
     public class LevelSelectViewController : IViewController
     {
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            EventManager.Subscribe<Events.RequestLeaveGameEvent>(OnLeaveRequested);
-        }
-
-        protected override void OnDisable()
-        {
-            base.OnDisable();
-            EventManager.Unsubscribe<Events.RequestLeaveGameEvent>(OnLeaveRequested);
-        }
-
-        private void OnLeaveRequested(Events.RequestLeaveGameEvent evt)
+        protected override void OnLeaveRequested(Events.RequestLeaveGameEvent evt)
         {
             SingleInstance<SceneManager>.Instance.LoadScene("01_MainMenu", string.Empty);
         }
