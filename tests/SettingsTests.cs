@@ -123,6 +123,7 @@ namespace Renrevel.Tests
                 Assert.Contains("[0] | English | [1] | Deutsch", game.ViewLine("LanguageView"));
                 game.Run("click LanguageView 7");
                 Assert.Equal("RU", Settings.Language);
+                Assert.DoesNotContain("ERROR", game.Output);
                 Assert.Contains("Играть", game.ViewLine("MainMenuView"));
                 Assert.DoesNotContain("[0] | English", game.ViewLine("LanguageView"));
                 game.Run("click MainMenuView 0", "frames 24", "click GameLevelSelectView 0", "frames 24");
