@@ -48,8 +48,9 @@ namespace Renrevel.Tests
                 game.Run("click GameColorPaletteSelectionView 0", "tap " + cell);
                 Assert.Equal('1', Grid.CellsAsString[cell]);
 
-                string clash = game.Run("tap " + (cell / 9 * 9 + Enumerable.Range(0, 9).First(c => Level0[cell / 9 * 9 + c] == '0' && cell / 9 * 9 + c != cell)));
-                Assert.Contains("SOUND Wrong", clash);
+                int rowmate = cell / 9 * 9 + Enumerable.Range(0, 9).First(c => Level0[cell / 9 * 9 + c] == '0' && cell / 9 * 9 + c != cell);
+                Assert.Contains("SOUND Wrong", game.Run("tap " + rowmate));
+                Assert.Equal('0', Grid.CellsAsString[rowmate]);
 
                 game.Run("tap " + given, "tap " + cell);
                 Assert.Equal('1', Grid.CellsAsString[given]);
