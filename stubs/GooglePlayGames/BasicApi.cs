@@ -4,21 +4,18 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
-    public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
-    public enum LeaderboardCollection { Public = 1, Social = 2 }
-    public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
-    public enum UIStatus { Valid = 1, InternalError = -2, NotAuthorized = -3, VersionUpdateRequired = -4, Timeout = -5, UserClosedUI = -6 }
+    public enum DataSource { ReadCacheOrNetwork }
+    public enum LeaderboardStart { PlayerCentered = 2 }
+    public enum LeaderboardCollection { Public = 1 }
+    public enum LeaderboardTimeSpan { Daily = 1, AllTime = 3 }
+    public enum UIStatus { Valid = 1, NotAuthorized = -3 }
 
     public struct PlayGamesClientConfiguration
     {
-        public bool EnableSavedGames { get; private set; }
-
         public class Builder
         {
-            bool m_SavedGames;
-            public Builder EnableSavedGames() { m_SavedGames = true; return this; }
-            public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration { EnableSavedGames = m_SavedGames }; }
+            public Builder EnableSavedGames() { return this; }
+            public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
         }
     }
 
@@ -31,14 +28,13 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
-    public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+    public enum ConflictResolutionStrategy { UseUnmerged }
+    public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
 
     public interface ISavedGameMetadata
     {
         bool IsOpen { get; }
         string Filename { get; }
-        string Description { get; }
         TimeSpan TotalTimePlayed { get; }
     }
 

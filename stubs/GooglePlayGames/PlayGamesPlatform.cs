@@ -21,20 +21,18 @@ namespace GooglePlayGames
 
         public static bool StandInRefuseSignIn;
 
-        PlayGamesClientConfiguration m_Config;
         bool m_SignedIn;
 
-        PlayGamesPlatform(PlayGamesClientConfiguration config) { m_Config = config; }
+        PlayGamesPlatform() { }
 
         public static PlayGamesPlatform Instance
         {
-            get { return s_Instance ?? (s_Instance = new PlayGamesPlatform(new PlayGamesClientConfiguration())); }
+            get { return s_Instance ?? (s_Instance = new PlayGamesPlatform()); }
         }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            if (s_Instance == null) s_Instance = new PlayGamesPlatform(configuration);
-            else s_Instance.m_Config = configuration;
+            if (s_Instance == null) s_Instance = new PlayGamesPlatform();
         }
 
         public static PlayGamesPlatform Activate()
@@ -96,8 +94,6 @@ namespace GooglePlayGames
 
         public ILocalUser localUser { get { return this; } }
         bool ILocalUser.authenticated { get { return m_SignedIn; } }
-        string IUserProfile.userName { get { return m_SignedIn ? "Player" : ""; } }
-        string IUserProfile.id { get { return m_SignedIn ? "stand-in-player" : ""; } }
 
         public ISavedGameClient SavedGame { get { return this; } }
 
@@ -135,9 +131,7 @@ namespace GooglePlayGames
 
         class Score : IScore
         {
-            public string leaderboardID { get; set; }
             public long value { get; set; }
-            public string formattedValue { get { return value.ToString(); } }
         }
 
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
@@ -146,7 +140,7 @@ namespace GooglePlayGames
             long kept = 0;
             if (m_SignedIn) Data.Scores.TryGetValue(leaderboardId ?? "", out kept);
             if (callback != null)
-                callback(new LeaderboardScoreData { Valid = m_SignedIn, PlayerScore = new Score { leaderboardID = leaderboardId, value = kept } });
+                callback(new LeaderboardScoreData { Valid = m_SignedIn, PlayerScore = new Score { value = kept } });
         }
 
         void PrintBoard(string board)
@@ -179,14 +173,13 @@ namespace GooglePlayGames
         {
             public bool IsOpen { get; set; }
             public string Filename { get; set; }
-            public string Description { get; set; }
             public TimeSpan TotalTimePlayed { get; set; }
         }
 
         static Metadata Meta(string name, bool open)
         {
             var save = Data.Saves[name];
-            return new Metadata { IsOpen = open, Filename = name, Description = save.Description, TotalTimePlayed = save.Played };
+            return new Metadata { IsOpen = open, Filename = name, TotalTimePlayed = save.Played };
         }
 
         // Opening a missing saved game creates it empty.

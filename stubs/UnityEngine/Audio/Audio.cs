@@ -22,7 +22,7 @@ namespace UnityEngine
         [SerializeField] private bool m_Loop;
         [SerializeField] private float m_Volume = 1;
         bool m_Playing, m_Paused;
-        float m_Start, m_PausedAt;
+        float m_Start;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
@@ -44,16 +44,8 @@ namespace UnityEngine
         public void Pause()
         {
             if (!m_Playing || m_Paused) return;
-            m_Paused = true; m_PausedAt = Time.time;
+            m_Paused = true;
         }
-
-        public void UnPause()
-        {
-            if (!m_Paused) return;
-            m_Paused = false; m_Start += Time.time - m_PausedAt;
-        }
-
-        public void Stop() { m_Playing = m_Paused = false; }
     }
 }
 

@@ -12,31 +12,17 @@ namespace UnityEngine
         public Keyframe(float time, float value) : this(time, value, 0, 0) { }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         { m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent; }
-        public float time { get => m_Time; set => m_Time = value; }
-        public float value { get => m_Value; set => m_Value = value; }
-        public float inTangent { get => m_InTangent; set => m_InTangent = value; }
-        public float outTangent { get => m_OutTangent; set => m_OutTangent = value; }
+        public float time => m_Time;
+        public float value => m_Value;
+        public float inTangent => m_InTangent;
+        public float outTangent => m_OutTangent;
     }
 
     [Serializable]
     public class AnimationCurve
     {
         [SerializeField] List<Keyframe> m_Curve = new List<Keyframe>();
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public Keyframe[] keys
-        {
-            get => m_Curve.ToArray();
-            set => m_Curve = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToList();
-        }
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            if (m_Curve.Any(k => k.time == key.time)) return -1;
-            int i = m_Curve.FindIndex(k => k.time > key.time);
-            if (i < 0) i = m_Curve.Count;
-            m_Curve.Insert(i, key);
-            return i;
-        }
+        public AnimationCurve(params Keyframe[] keys) { m_Curve = (keys ?? new Keyframe[0]).OrderBy(k => k.time).ToList(); }
         public float Evaluate(float time)
         {
             var k = m_Curve;
@@ -52,20 +38,13 @@ namespace UnityEngine
             return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * a.outTangent * dt
                  + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * b.inTangent * dt;
         }
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float s = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, s), new Keyframe(timeEnd, valueEnd, s, 0));
-        }
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => EaseInOut(timeStart, value, timeEnd, value);
     }
 }
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
@@ -74,16 +53,7 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> calls = new List<Delegate>();
         protected void Add(Delegate d) { if (d != null) calls.Add(d); }
         protected void Remove(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
-        public void RemoveAllListeners() => calls.Clear();
         internal Delegate[] Snapshot() => calls.ToArray();
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
-        public void Invoke() { foreach (UnityAction a in Snapshot()) a(); }
     }
 
     [Serializable]

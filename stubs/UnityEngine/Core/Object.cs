@@ -16,23 +16,17 @@ namespace UnityEngine
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => objName;
         internal virtual void SetName(string v) => objName = v;
-        public int GetInstanceID() => id;
         public override string ToString() => $"{name} ({GetType().FullName})";
         internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
 
         internal static bool Alive(Object o) => (object)o != null && !o.destroyed;
-        public static implicit operator bool(Object o) => Alive(o);
         public static bool operator ==(Object a, Object b) => Alive(a) || Alive(b) ? ReferenceEquals(a, b) : true;
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object b ? this == b : o == null && !Alive(this);
         public override int GetHashCode() => id;
 
-        public static T Instantiate<T>(T original) where T : Object => (T)StandIn.Clone(original, null, true, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)StandIn.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)StandIn.Clone(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)StandIn.Clone(original, parent, true, position, rotation);
         public static void Destroy(Object obj) => StandIn.Destroy(obj, 0f);
@@ -45,9 +39,8 @@ namespace UnityEngine
             go.keep = true;
         }
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object =>
-            StandIn.objects.ToArray().Where(g => Alive(g) && (includeInactive || g.activeInHierarchy))
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            StandIn.objects.ToArray().Where(g => Alive(g) && g.activeInHierarchy)
                 .SelectMany(g => typeof(T) == typeof(GameObject) ? new Object[] { g } : g.comps.ToArray())
                 .OfType<T>().ToArray();
     }
@@ -58,7 +51,6 @@ namespace UnityEngine
         internal bool active = true, keep;
         string goName;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components)
         {
@@ -71,7 +63,6 @@ namespace UnityEngine
 
         internal override string GetName() => goName;
         internal override void SetName(string v) => goName = v;
-        public GameObject gameObject => this;
         public Transform transform => comps.Count > 0 ? (Transform)comps[0] : null;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -88,8 +79,7 @@ namespace UnityEngine
         {
             if (destroyed) return null;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 var old = transform;
@@ -147,7 +137,6 @@ namespace UnityEngine
         internal override string GetName() => go?.name;
         internal override void SetName(string v) { if (go != null) go.name = v; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
@@ -171,8 +160,6 @@ namespace UnityEngine
     {
         internal bool awoken, onEnabled, started, startQueued;
         public Coroutine StartCoroutine(IEnumerator routine) => StandIn.StartCoroutine(this, routine);
-        public void StopCoroutine(IEnumerator routine) => StandIn.StopCoroutines(this, routine, null);
-        public void StopCoroutine(Coroutine routine) => StandIn.StopCoroutines(this, null, routine);
-        public void StopAllCoroutines() => StandIn.StopCoroutines(this, null, null);
+        public void StopAllCoroutines() => StandIn.StopCoroutines(this);
     }
 }

@@ -9,10 +9,7 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime => time;
-        public static float unscaledDeltaTime => deltaTime;
         public static int frameCount { get; private set; }
-        public static float timeScale => 1f;
         internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
         internal static void Clear() { time = deltaTime = 0; frameCount = 0; }
     }
@@ -23,12 +20,7 @@ namespace UnityEngine
         public Vector2 position { get; set; }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-    }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -44,13 +36,10 @@ namespace UnityEngine
         public static int touchCount => touchList.Length;
         public static Touch[] touches => (Touch[])touchList.Clone();
         public static Touch GetTouch(int index) => touchList[index];
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 
         public static void StandInSetPointer(Vector2 position, bool isPressed) { pointer = position; pressed = isPressed; }
         public static void StandInPressKey(KeyCode key) => pending.Add(key);
-        public static void StandInSetTouches(params Touch[] touches) => touchList = touches ?? new Touch[0];
 
         internal static void BeginFrame()
         {
@@ -79,7 +68,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, AutoRotation = 5 }
 
     public static class Screen
     {
@@ -87,20 +76,17 @@ namespace UnityEngine
         static bool auto = true;
         public static int width => w;
         public static int height => h;
-        public static float dpi => 420f;
         public static ScreenOrientation orientation
         {
             get => h >= w ? ScreenOrientation.Portrait : ScreenOrientation.LandscapeLeft;
             set
             {
                 if (value == ScreenOrientation.AutoRotation) { auto = true; return; }
-                if (value == ScreenOrientation.Unknown) return;
                 auto = false;
                 bool portrait = value == ScreenOrientation.Portrait || value == ScreenOrientation.PortraitUpsideDown;
                 if (portrait != (h >= w)) (w, h) = (h, w);
             }
         }
-        public static void StandInSetSize(int width, int height) { w = width; h = height; }
         public static bool StandInRotate()
         {
             if (!auto) return false;
@@ -110,25 +96,14 @@ namespace UnityEngine
         internal static void Clear() { w = 1080; h = 1920; auto = true; }
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { Chinese, Dutch, English, French, German, Korean, Polish, Portuguese, Russian, Spanish, ChineseSimplified, ChineseTraditional }
 
     public static class Application
     {
         static string dataPath;
         public static string version => "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
-        public static SystemLanguage systemLanguage => StandInSystemLanguage;
-        public static SystemLanguage StandInSystemLanguage { get; set; } = SystemLanguage.English;
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static string StandInPersistentDataPath
         {
             get => dataPath ?? Path.Combine(AppContext.BaseDirectory, "PersistentData");
@@ -160,38 +135,27 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.WriteLine("WARNING " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("ERROR " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.WriteLine("ERROR " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception inner) : base(message, inner) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() : this(8) { } public SpaceAttribute(float height) { this.height = height; } }
+    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 }

@@ -127,7 +127,7 @@ namespace UnityEngine
             foreach (var c in g.comps.ToArray())
             {
                 Sleep(c);
-                if (c is MonoBehaviour m) StopCoroutines(m, null, null);
+                if (c is MonoBehaviour m) StopCoroutines(m);
             }
             foreach (var t in g.transform.children.ToArray()) if (t.gameObject.active) Deactivate(t.gameObject);
         }
@@ -155,7 +155,7 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 Sleep(c);
-                if (c is MonoBehaviour m) { StopCoroutines(m, null, null); if (m.awoken) Send(m, "OnDestroy"); }
+                if (c is MonoBehaviour m) { StopCoroutines(m); if (m.awoken) Send(m, "OnDestroy"); }
                 c.destroyed = true;
                 c.go.comps.Remove(c);
             }
@@ -167,7 +167,7 @@ namespace UnityEngine
             foreach (var c in g.comps.ToArray())
                 if (c is MonoBehaviour m && !m.destroyed)
                 {
-                    StopCoroutines(m, null, null);
+                    StopCoroutines(m);
                     if (m.awoken) Send(m, "OnDestroy");
                 }
             foreach (var t in g.transform.children.ToArray()) Kill(t.gameObject);
@@ -191,10 +191,10 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-        internal static void StopCoroutines(MonoBehaviour m, IEnumerator routine, Coroutine one)
+        internal static void StopCoroutines(MonoBehaviour m)
         {
             foreach (var co in coroutines.ToArray())
-                if (co.owner == (object)m && (one == null ? routine == null || co.stack.Contains(routine) : co == one)) Finish(co);
+                if (co.owner == (object)m) Finish(co);
         }
         static void Finish(Coroutine co) { co.done = true; coroutines.Remove(co); }
         static bool Ready(Coroutine co) => co.wait switch
@@ -227,7 +227,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = e.Current;
-                if (y is IEnumerator sub && !(y is CustomYieldInstruction)) { co.stack.Push(sub); continue; }
+                if (y is IEnumerator sub) { co.stack.Push(sub); continue; }
                 if (y is WaitForSeconds w) co.until = Time.time + w.seconds;
                 co.wait = y;
                 return;
@@ -350,18 +350,14 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
     }
     public sealed class Coroutine : YieldInstruction
     {

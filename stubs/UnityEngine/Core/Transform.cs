@@ -25,11 +25,9 @@ namespace UnityEngine
             set => lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
         public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
-        public Vector3 TransformPoint(Vector3 p) => position + p;
         public Vector3 InverseTransformPoint(Vector3 p) => p - position;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, parentT)) return;
@@ -61,7 +59,7 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        Vector2 size, piv = new Vector2(.5f, .5f), aMin = new Vector2(.5f, .5f), aMax = new Vector2(.5f, .5f);
+        Vector2 size, piv = new Vector2(.5f, .5f);
 
         public Vector2 anchoredPosition
         {
@@ -70,8 +68,6 @@ namespace UnityEngine
         }
         public Vector2 sizeDelta { get => size; set => size = value; }
         public Vector2 pivot { get => piv; set => piv = value; }
-        public Vector2 anchorMin { get => aMin; set => aMin = value; }
-        public Vector2 anchorMax { get => aMax; set => aMax = value; }
         public Rect rect => new Rect(-piv.x * size.x, -piv.y * size.y, size.x, size.y);
         public Vector2 offsetMin
         {
@@ -104,17 +100,15 @@ namespace UnityEngine
         internal override void CopyFrom(Transform s)
         {
             base.CopyFrom(s);
-            if (s is RectTransform r) { size = r.size; piv = r.piv; aMin = r.aMin; aMax = r.aMax; }
+            if (s is RectTransform r) { size = r.size; piv = r.piv; }
         }
     }
 
     // Overlay canvas: screen space equals world space.
     public static class RectTransformUtility
     {
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) =>
-            rect.rect.Contains(screenPoint - (Vector2)rect.position);
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) =>
-            RectangleContainsScreenPoint(rect, screenPoint);
+            rect.rect.Contains(screenPoint - (Vector2)rect.position);
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
             localPoint = screenPoint - (Vector2)rect.position;

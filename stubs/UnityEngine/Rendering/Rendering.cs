@@ -5,7 +5,7 @@ using BigGustave;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
     public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
 
     public class Texture : Object
@@ -21,8 +21,6 @@ namespace UnityEngine
     {
         readonly Color[] m_Pixels;
         public TextureFormat format { get; private set; }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
@@ -117,7 +115,6 @@ namespace UnityEngine
         Color[] m_Pixels;
         public static RenderTexture active { get; set; }
         public int depth { get; set; }
-        public RenderTextureFormat format { get; private set; }
         public bool useMipMap { get; set; }
         public bool autoGenerateMips { get; set; } = true;
 
@@ -126,7 +123,7 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             if (width <= 0 || height <= 0) throw new ArgumentException("RenderTexture size must be positive");
-            m_Width = width; m_Height = height; this.depth = depth; this.format = format;
+            m_Width = width; m_Height = height; this.depth = depth;
         }
 
         internal override Color[] StandInPixels(bool create)
@@ -172,15 +169,7 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         Sprite() { }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
-        }
     }
 
     public class Renderer : Component
@@ -240,15 +229,11 @@ namespace UnityEngine
 
     public struct GradientColorKey
     {
-        public Color color;
-        public float time;
-        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+        public GradientColorKey(Color col, float time) { }
     }
 
     public struct GradientAlphaKey
     {
-        public float alpha;
-        public float time;
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+        public GradientAlphaKey(float alpha, float time) { }
     }
 }

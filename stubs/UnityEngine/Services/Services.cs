@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {
@@ -15,7 +15,7 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Skipped = 1, Finished }
 
     public class ShowOptions
     {
@@ -24,12 +24,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool IsReady() { return true; }
-        public static bool IsReady(string placementId) { return true; }
-        public static void Show() { Show(null, null); }
-        public static void Show(string placementId) { Show(placementId, null); }
-        public static void Show(ShowOptions showOptions) { Show(null, showOptions); }
-
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Console.WriteLine("AD SHOWN");

@@ -4,13 +4,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         bool authenticated { get; }
     }
@@ -18,15 +12,12 @@ namespace UnityEngine.SocialPlatforms
     public interface IAchievement
     {
         string id { get; set; }
-        double percentCompleted { get; set; }
         bool completed { get; }
     }
 
     public interface IScore
     {
-        string leaderboardID { get; set; }
         long value { get; set; }
-        string formattedValue { get; }
     }
 
     public interface ISocialPlatform
@@ -39,22 +30,11 @@ namespace UnityEngine.SocialPlatforms
         void ShowLeaderboardUI();
     }
 
-    public enum UserScope { Global, FriendsOnly }
-    public enum TimeScope { Today, Week, AllTime }
-
-    public struct Range
-    {
-        public int from, count;
-        public Range(int fromValue, int valueCount) { from = fromValue; count = valueCount; }
-    }
-
     // The platform Social starts with: nobody signed in, every call answers false or nothing.
     public class Local : ISocialPlatform, ILocalUser
     {
         public ILocalUser localUser { get { return this; } }
         public bool authenticated { get { return false; } }
-        public string userName { get { return ""; } }
-        public string id { get { return "0"; } }
         public void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
         public void LoadAchievements(Action<IAchievement[]> callback) { if (callback != null) callback(new IAchievement[0]); }

@@ -12,21 +12,19 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] private Sprite m_Sprite;
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         [SerializeField] private Texture m_Texture;
         public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = "";
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
@@ -40,26 +38,19 @@ namespace UnityEngine.UI
         public virtual bool IsInteractable() { return m_Interactable; }
     }
 
-    public class Button : Selectable
-    {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
-        [SerializeField] private float m_MinValue, m_MaxValue = 1, m_Value;
+        [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
         public virtual float value { get { return m_Value; } set { Set(value); } }
 
         void Set(float v)
         {
-            v = Mathf.Clamp(v, m_MinValue, m_MaxValue);
+            v = Mathf.Clamp01(v);
             if (m_Value == v) return;
             m_Value = v;
             m_OnValueChanged.Invoke(v);
@@ -72,18 +63,7 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition { get { return m_VerticalNormalizedPosition; } set { m_VerticalNormalizedPosition = value; } }
     }
 
-    public class Dropdown : Selectable
-    {
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
-        [SerializeField] private int m_Value;
-        [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public int value
-        {
-            get { return m_Value; }
-            set { if (m_Value == value) return; m_Value = value; m_OnValueChanged.Invoke(value); }
-        }
-    }
+    public class Dropdown : Selectable { }
 }
 
 namespace UnityEngine.EventSystems
