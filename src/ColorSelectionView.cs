@@ -103,7 +103,7 @@ namespace Renrevel
 
 		string GetColorName (Color color)
 		{
-			return string.Empty;
+			return "#" + ColorUtility.ToHtmlStringRGB (color);
 		} 
 		#endregion
 
