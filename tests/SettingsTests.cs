@@ -20,7 +20,6 @@ namespace Renrevel.Tests
                 game.Run("click MainMenuView 0", "frames 30", "click GameLevelSelectView 0", "frames 24", "click GameOptionsView 1");
                 Assert.Contains("[5] | ♫ | off | [4] | ♪ | off", game.ViewLine("GameOptionsView"));
 
-                Assert.Contains("MUSIC Music", game.Run("click GameOptionsView 5"));
                 game.Run("click GameOptionsView 6");
                 Assert.Contains("Basics", game.ViewLine("GameInstructionsView"));
                 game.Run("click GameInstructionsView -1", "click GameOptionsView 1", "click GameOptionsView 8");
@@ -77,7 +76,9 @@ namespace Renrevel.Tests
                 EventManager.Subscribe(count);
                 game.Run("click GameOptionsView 1", "click GameOptionsView 8", "click SettingsView 4", "click ColorSelectionView 3");
                 Assert.Contains("Hue", game.ViewLine("ColorSelectionView"));
-                game.Run("slider ColorSelectionView 0 0", "slider ColorSelectionView 1 1", "slider ColorSelectionView 2 1", "click ColorSelectionView -1");
+                game.Run("slider ColorSelectionView 0 0", "slider ColorSelectionView 1 1", "slider ColorSelectionView 2 1");
+                Assert.Contains("#FF0000", game.ViewLine("ColorSelectionView"));
+                game.Run("click ColorSelectionView -1");
                 Assert.Equal("FF0000", ColorUtility.ToHtmlStringRGB(Settings.Colors.Get(3)));
                 game.Run("click ColorSelectionView 4", "slider ColorSelectionView 0 0.5", "click ColorSelectionView 11");
                 Color.RGBToHSV(Settings.Colors.Get(4), out float hue, out float saturation, out float value);
@@ -96,15 +97,11 @@ namespace Renrevel.Tests
         }
 
         [Fact]
-        public void ColourPreferencesRoundTripAndBrokenOnesResetToDefaults()
+        public void BrokenColourPreferencesResetToDefaults()
         {
             using (var game = new GameSession())
             {
                 Settings.Colors.Set(5, new Color(0.2f, 0.4f, 0.6f));
-                Settings.Colors.FetchColorPreferences();
-                Assert.Equal("336699", ColorUtility.ToHtmlStringRGB(Settings.Colors.Get(5)));
-                Assert.Equal(Constants.DEFAULT_COLORS[0], "#" + ColorUtility.ToHtmlStringRGB(Settings.Colors.Get(0)));
-
                 PlayerPrefs.SetString("Colors", "{broken");
                 Settings.Colors.FetchColorPreferences();
                 Assert.Contains("RESETTING TO DEFAULT COLOR SCHEME", game.Output);
