@@ -1,4 +1,6 @@
-// A 3x3 box of the board, its cells in row-major order.
+/*
+ * A 3x3 box of the board, its cells in row-major order.
+ */
 namespace Renrevel
 {
     public class Box : Unit

@@ -1,4 +1,6 @@
-// One of the 81 board cells: value, solution, candidates and the player's candidate marks.
+/*
+ * One of the 81 board cells: value, solution, candidates and the player's candidate marks.
+ */
 using System.Linq;
 using UnityEngine;
 

@@ -1,4 +1,6 @@
-// A cell the tutorial pointer points at, and from which side.
+/*
+ * A cell the tutorial pointer points at, and from which side.
+ */
 using System;
 
 namespace Renrevel

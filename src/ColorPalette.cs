@@ -1,4 +1,6 @@
-// The player's nine colours as "#RRGGBB" strings, stored in PlayerPrefs.
+/*
+ * The player's nine colours as "#RRGGBB" strings, stored in PlayerPrefs.
+ */
 using System;
 
 namespace Renrevel

@@ -1,4 +1,6 @@
-// A reversible player action run through the CommandManager.
+/*
+ * A reversible player action run through the CommandManager.
+ */
 namespace Renrevel
 {
     public abstract class Command

@@ -1,4 +1,6 @@
-// Executes requested commands and keeps the undo and redo stacks.
+/*
+ * Executes requested commands and keeps the undo and redo stacks.
+ */
 using System.Collections.Generic;
 
 namespace Renrevel

@@ -1,4 +1,6 @@
-// Game-wide constants; leaderboard and achievement ids are placeholders.
+/*
+ * Game-wide constants; leaderboard and achievement ids are placeholders.
+ */
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,4 +1,6 @@
-// Type-keyed publish/subscribe hub for the game's events.
+/*
+ * Type-keyed publish/subscribe hub for the game's events.
+ */
 using System;
 using System.Collections.Generic;
 

@@ -165,7 +165,7 @@ namespace Renrevel
                             {"Version", Application.version},
                             {"Language", Settings.Language.ToString()}
                         });
-                    SingleInstance<ShareManager>.Instance.ShareAsText(_levelToSubmit, _timeStringFormat);
+                    SingleInstance<ShareManager>.Instance.ShareAsText(_levelToSubmit + 1, _timeStringFormat);
 #endif
             }
 			else if (elementID == 5)

@@ -1,4 +1,6 @@
-// Routes the game's log lines to Debug.
+/*
+ * Routes the game's log lines to Debug.
+ */
 using UnityEngine;
 
 namespace Renrevel

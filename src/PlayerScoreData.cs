@@ -1,4 +1,6 @@
-// A player's leaderboard score as read from the social service.
+/*
+ * A player's leaderboard score as read from the social service.
+ */
 using System;
 
 namespace Renrevel

@@ -1,4 +1,6 @@
-// Shape of the puzzle files in StreamingAssets/Puzzles.
+/*
+ * Shape of the puzzle files in StreamingAssets/Puzzles.
+ */
 using System;
 
 namespace Renrevel

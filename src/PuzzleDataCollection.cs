@@ -1,4 +1,6 @@
-// One puzzle and its solution as 81-digit strings.
+/*
+ * One puzzle and its solution as 81-digit strings.
+ */
 using System;
 
 namespace Renrevel

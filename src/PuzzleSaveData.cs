@@ -1,4 +1,6 @@
-// A saved game in progress: values, the player's candidates and the time played.
+/*
+ * A saved game in progress: values, the player's candidates and the time played.
+ */
 using System;
 
 namespace Renrevel

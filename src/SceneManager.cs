@@ -1,10 +1,11 @@
+using UnityEngine;
 using UnityEngine.UI;
 
 namespace Renrevel
 {
     public class SceneManager : SinglePersistentInstance
     {
-        [UnityEngine.SerializeField]
+        [SerializeField]
         private Text titleLabel;
 
         public void LoadScene(string scene, string title)

@@ -1,4 +1,6 @@
-// Reveal-candidates help: every open cell's marks become its candidates; undo restores the marks.
+/*
+ * Reveal-candidates help: every open cell's marks become its candidates; undo restores the marks.
+ */
 using System.Collections.Generic;
 
 namespace Renrevel

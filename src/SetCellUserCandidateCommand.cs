@@ -1,4 +1,6 @@
-// Toggles one of the player's candidate marks on a cell; undo toggles it back.
+/*
+ * Toggles one of the player's candidate marks on a cell; undo toggles it back.
+ */
 namespace Renrevel
 {
     public class SetCellUserCandidateCommand : Command

@@ -1,4 +1,6 @@
-// Sets a cell's value; undo restores the previous one.
+/*
+ * Sets a cell's value; undo restores the previous one.
+ */
 namespace Renrevel
 {
     public class SetCellValueCommand : Command

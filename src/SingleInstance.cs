@@ -1,4 +1,6 @@
-// Base for components that exist once per type; SingleInstance<T>.Instance finds them.
+/*
+ * Base for components that exist once per type; SingleInstance<T>.Instance finds them.
+ */
 using System;
 using System.Collections.Generic;
 using UnityEngine;

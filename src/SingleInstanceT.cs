@@ -1,4 +1,6 @@
-// Looks up the registered SingleInstance of type T (null when none is alive).
+/*
+ * Looks up the registered SingleInstance of type T (null when none is alive).
+ */
 namespace Renrevel
 {
     public static class SingleInstance<T> where T : SingleInstance

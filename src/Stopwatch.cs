@@ -1,4 +1,6 @@
-// Measures a duration on game time for animations.
+/*
+ * Measures a duration on game time for animations.
+ */
 using UnityEngine;
 
 namespace Renrevel

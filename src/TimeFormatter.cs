@@ -1,4 +1,6 @@
-// Formats a game time as mm:ss, or h:mm:ss from one hour on.
+/*
+ * Formats a game time as mm:ss, or h:mm:ss from one hour on.
+ */
 namespace Renrevel
 {
     public static class TimeFormatter

@@ -1,4 +1,6 @@
-// A row, column or box the tutorial highlights, with its colour and label.
+/*
+ * A row, column or box the tutorial highlights, with its colour and label.
+ */
 using System;
 using UnityEngine;
 

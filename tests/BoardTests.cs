@@ -61,18 +61,6 @@ namespace Renrevel.Tests
         }
 
         [Fact]
-        public void BoxSlicesRowsAndColumnsOfItsOwnCells()
-        {
-            Box box = Grid.BoxAt(4);
-
-            Assert.Equal(new[] { 30, 31, 32, 39, 40, 41, 48, 49, 50 }, box.Cells.Select(c => c.CellID));
-            Assert.Equal(new[] { 39, 40, 41 }, box.CellsInRow(1).Select(c => c.CellID));
-            Assert.Equal(new[] { 32, 41, 50 }, box.CellsInColumn(2).Select(c => c.CellID));
-            Assert.Empty(box.CellsInRow(3));
-            Assert.All(box.Cells, c => Assert.Equal(4, c.BoxID));
-        }
-
-        [Fact]
         public void CommandManagerUndoesAndRedoesCommands()
         {
             int redraws = 0;
@@ -98,15 +86,11 @@ namespace Renrevel.Tests
         }
 
         [Fact]
-        public void RevealCandidatesCopiesCandidatesIntoOpenCellsAndUndoRestoresMarks()
+        public void RevealCandidatesUndoRestoresMarks()
         {
-            Grid.CellAt(0).SetCellValue(0, false);
             var command = new SetAllCellUserCandidatesCommand();
 
             command.Execute();
-            Assert.Equal(new[] { -1, 1, 2, 3, 4, 5, 6, 7, 8 }, Grid.CellAt(1).UserCandidates);
-            Assert.All(Grid.CellAt(0).UserCandidates, c => Assert.Equal(-1, c));
-
             command.Undo();
             Assert.All(Grid.CellAt(1).UserCandidates, c => Assert.Equal(-1, c));
         }

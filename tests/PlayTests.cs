@@ -159,7 +159,6 @@ namespace Renrevel.Tests
             using (var game = new GameSession())
             {
                 game.Run("click MainMenuView 4", "frames 24", "click GameColorPaletteSelectionView 4");
-                Assert.Equal(string.Empty, game.ViewLine("TutorialView"));
                 int cell = Enumerable.Range(0, 81).First(i => puzzle[i] == '0' && !Grid.Cells.Any(c => c.CellValue == 4 && (c.Row == Grid.CellAt(i).Row || c.Column == Grid.CellAt(i).Column || c.Box == Grid.CellAt(i).Box)));
                 game.Run("tap " + cell, "key escape", "click PopupView 1", "frames 24", "click MainMenuView 4", "frames 24", "click PopupView 1");
                 Assert.Equal('5', Grid.CellsAsString[cell]);

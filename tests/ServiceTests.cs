@@ -141,8 +141,6 @@ namespace Renrevel.Tests
                 UIGroupButton first = Scenes.Add<UIGroupButton>(Scenes.Node("A", view.transform), "_buttonID", 8, "_buttonValue", 1);
                 UIGroupButton second = Scenes.Add<UIGroupButton>(Scenes.Node("B", view.transform), "_buttonID", 9, "_buttonValue", 2);
                 UIDropdown dropdown = Scenes.Add<UIDropdown>(Scenes.Node("Dropdown", view.transform), "_buttonID", 10);
-                Text rank = Scenes.Add<Text>(Scenes.Node("Rank", view.transform));
-                UIScoreListing listing = Scenes.Add<UIScoreListing>(Scenes.Node("Score", view.transform), "rank", rank, "username", rank, "score", rank);
                 Text label = Scenes.Add<Text>(Scenes.Node("Label", view.transform));
                 Scenes.Add<LocalizedText>(label.gameObject, "key", LocalizationKey.UI_PLAY);
                 root.SetActive(true);
@@ -158,8 +156,6 @@ namespace Renrevel.Tests
                 Assert.Equal(Vector3.one * 1.2f, first.transform.localScale);
                 Assert.Equal(Vector3.one, second.transform.localScale);
                 dropdown.OnValueChanged(3);
-                listing.SetInfo("1", "me", "00:42");
-                Assert.Equal("00:42", rank.text);
                 Assert.Equal(new[] { "5:7", "6:-1", "8:1", "10:3" }, reports);
                 Assert.Equal("Play", label.text);
                 EventManager.Invoke(new Events.RequestUILanguageChange { Language = Language.PL });

@@ -1,4 +1,6 @@
-// One tutorial step: text, where it shows, what opening it does and when it may proceed.
+/*
+ * One tutorial step: text, where it shows, what opening it does and when it may proceed.
+ */
 using System;
 using Renrevel.Locale;
 using UnityEngine;

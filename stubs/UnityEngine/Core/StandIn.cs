@@ -234,7 +234,7 @@ namespace UnityEngine
             }
         }
 
-        // Serialization helpers (COMMON.md convention)
+        // Serialization helpers
         static readonly HashSet<Type> stops = new HashSet<Type> { typeof(object), typeof(ValueType), typeof(Object), typeof(Component),
             typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform) };
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
