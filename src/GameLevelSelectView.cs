@@ -62,7 +62,7 @@ namespace Renrevel
                         int num;
                         if (int.TryParse(maxLevel, out num))
                         {
-                            Settings.MaxLevel = num;
+                            Settings.MaxOnlineLevel = Mathf.Max(num, Settings.MaxOnlineLevel);
                         }
                         else
                         {

@@ -58,6 +58,9 @@ namespace Renrevel.Tests
                 game.OpenLevel(0);
                 game.Run("frames 48", "solve", "key escape", "click PopupView 1", "frames 24", "key escape", "click PopupView 1", "frames 24");
                 Assert.Contains("ACHIEVEMENT achievement_level_01: unlocked", game.Run("click GameAchievementsView 1"));
+                Settings.MaxOnlineLevel = 3;
+                game.Run("click MainMenuView 0", "frames 24");
+                Assert.Contains("[3] | 04", game.ViewLine("GameLevelSelectView"));
             }
             File.Delete(Path.Combine(folder, "PlayerPrefs.json"));
             using (var game = new GameSession(dataFolder: folder))

@@ -121,6 +121,10 @@ namespace Renrevel.SocialServices
             else
             {
                 Logger.LogWarning("FAILED TO READ SAVE GAME. (CLIENT IS NULL)");
+                if (callback != null)
+                {
+                    callback(false, timePlayed, string.Empty);
+                }
             }
         }
         public override void WriteSaveGame(string filename, string saveData, float timePassed, Action<bool, string> callback = null)
@@ -246,7 +250,7 @@ namespace Renrevel.SocialServices
             {
                 var playerScoreData = new PlayerScoreData()
                 {
-                    Score = score.PlayerScore.value,
+                    Score = score.PlayerScore != null ? score.PlayerScore.value : 0,
                     IsValid = score.Valid
                 };
 

@@ -138,9 +138,9 @@ namespace GooglePlayGames
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
             long kept = 0;
-            if (m_SignedIn) Data.Scores.TryGetValue(leaderboardId ?? "", out kept);
+            bool scored = m_SignedIn && Data.Scores.TryGetValue(leaderboardId ?? "", out kept);
             if (callback != null)
-                callback(new LeaderboardScoreData { Valid = m_SignedIn, PlayerScore = new Score { value = kept } });
+                callback(new LeaderboardScoreData { Valid = m_SignedIn, PlayerScore = scored ? new Score { value = kept } : null });
         }
 
         void PrintBoard(string board)
