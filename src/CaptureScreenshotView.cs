@@ -76,6 +76,7 @@ namespace Renrevel
 			RenderTexture.active = null;
 
 			rt.Release ();
+			Destroy (rt);
 
 			UICamera.targetTexture = null;
 			UICamera.enabled = false;
@@ -84,7 +85,9 @@ namespace Renrevel
 			int targetWidth = tex2D.width / 2;
 			int targetHeight = tex2D.height / 2;
 
+			Texture2D fullSize = tex2D;
 			tex2D = ScaleScreenshot(tex2D, targetWidth, targetHeight);
+			Destroy (fullSize);
 
 			byte[] bytes = tex2D.EncodeToPNG ();
 
@@ -120,6 +123,7 @@ namespace Renrevel
 
 		void OnBoardTextureReady (GameBoardTextureReadyEvent<GameBoardUnitsView> evt)
 		{
+			if (unitTexture.texture is RenderTexture) Destroy (unitTexture.texture);
 			RenderTexture rt = new RenderTexture (evt.Texture.width, evt.Texture.width, 0);
 			Graphics.Blit (evt.Texture, rt);
 			unitTexture.texture = rt;

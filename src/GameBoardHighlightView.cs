@@ -72,8 +72,8 @@ namespace Renrevel
 			tr.colorGradient = new Gradient ()
 			{
 				alphaKeys = new GradientAlphaKey[] {
-						new GradientAlphaKey (1.0f, 0.0f),
-						new GradientAlphaKey (1.0f, 1.0f),
+						new GradientAlphaKey (color.a, 0.0f),
+						new GradientAlphaKey (color.a, 1.0f),
 					},
 				colorKeys = new GradientColorKey[] {
 						new GradientColorKey (color, 0.0f),

@@ -157,7 +157,11 @@ namespace Renrevel
 			//****************************************************
 
             if( !RectTransformUtility.RectangleContainsScreenPoint( boardRect, pointerPosition, base.UICamera ) )
+			{
+				_boardUnitTouchCanceled = true;
+				if( _touchIndicator != null ) _touchIndicator.DestroyWhenPossible();
 				return;
+			}
 			//****************************************************
 
 			RectTransformUtility.ScreenPointToLocalPointInRectangle( boardRect, pointerPosition, base.UICamera, out boardPosition );

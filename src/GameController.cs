@@ -199,7 +199,7 @@ namespace Renrevel
             if (solvedUnits == 27)
             {
                 _gameIsFinished = true;
-                EventManager.Invoke(new Events.GameFinishedEvent { GameTime = _timePassed, IsNewRecord = _timePassed < _bestTime });
+                EventManager.Invoke(new Events.GameFinishedEvent { GameTime = _timePassed, IsNewRecord = _bestTime < 0f || _timePassed < _bestTime });
             }
         }
 

@@ -29,6 +29,7 @@ namespace Renrevel
         {
             _gameIsReady = true;
 
+            if (_cachedView != null) Destroy(_cachedView);
             _cachedView = new RenderTexture(1560, 1560, 24, RenderTextureFormat.ARGB32);
             _cachedView.depth = 0;
             _cachedView.useMipMap = false;

@@ -81,8 +81,9 @@ namespace Renrevel
 			float maxColor = 64/255f;
 			Color color = popupImage.color;
 
-			// Never ends by itself; it stops only through StopAllCoroutines in OnDisable.
-			while(true)
+			// Ends when a follow-up popup without an image clears the sprite, or through
+			// StopAllCoroutines in OnDisable.
+			while(popupImage.sprite != null)
 			{
 				color.a = Mathf.PingPong(Time.time/10, maxColor - minColor) + minColor;
 				popupImage.color = color;

@@ -63,16 +63,18 @@ namespace Renrevel
 
         public void GetDaily(Action<PuzzleDataCollection> callback)
         {
-            int level = Mathf.Clamp(DateTime.Now.DayOfYear, 0, 364);
+            int level = Mathf.Clamp(DateTime.Now.DayOfYear - 1, 0, 364);
             Get(level, callback, true);
         }
 
         IEnumerator ReadFile(string fileName, Action<string> callback)
         {
-            var reader = new WWW(fileName);
-            yield return reader;
+            using (var reader = new WWW(fileName))
+            {
+                yield return reader;
 
-            callback(reader.text);
+                callback(reader.text);
+            }
         }
     }
 }

@@ -83,7 +83,7 @@ namespace Renrevel.Tests
 
                 game.Run("click MainMenuView 4", "frames 24");
                 Assert.StartsWith("scene 04_SingleplayerDaily", game.Screen);
-                Assert.Equal(GameSession.Puzzle(Mathf.Clamp(DateTime.Now.DayOfYear, 0, 364), true), Grid.CellsAsString);
+                Assert.Equal(GameSession.Puzzle(Mathf.Clamp(DateTime.Now.DayOfYear - 1, 0, 364), true), Grid.CellsAsString);
                 game.Run("click GameOptionsView 1", "click GameOptionsView 7", "frames 24");
                 Assert.StartsWith("scene 01_MainMenu", game.Screen);
                 Assert.DoesNotContain("New puzzle!", game.Screen);

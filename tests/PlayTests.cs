@@ -154,12 +154,12 @@ namespace Renrevel.Tests
         [Fact]
         public void DailyPuzzleSavesResumesAndFinishes()
         {
-            int day = Mathf.Clamp(System.DateTime.Now.DayOfYear, 0, 364);
+            int day = Mathf.Clamp(System.DateTime.Now.DayOfYear - 1, 0, 364);
             string puzzle = GameSession.Puzzle(day, true);
             using (var game = new GameSession())
             {
                 game.Run("click MainMenuView 4", "frames 24", "click GameColorPaletteSelectionView 4");
-                int cell = Enumerable.Range(0, 81).First(i => puzzle[i] == '0' && !Grid.Cells.Any(c => c.CellValue == 4 && (c.Row == Grid.CellAt(i).Row || c.Column == Grid.CellAt(i).Column || c.Box == Grid.CellAt(i).Box)));
+                int cell = Enumerable.Range(0, 81).First(i => puzzle[i] == '0' && GameSession.Solution(day, true)[i] == '5');
                 game.Run("tap " + cell, "key escape", "click PopupView 1", "frames 24", "click MainMenuView 4", "frames 24", "click PopupView 1");
                 Assert.Equal('5', Grid.CellsAsString[cell]);
 

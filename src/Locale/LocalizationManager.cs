@@ -37,10 +37,12 @@ namespace Renrevel.Locale
 
         private IEnumerator ReadFile(string fileName, System.Action<string> callback)
         {
-            WWW reader = new WWW(fileName);
-            yield return reader;
+            using (WWW reader = new WWW(fileName))
+            {
+                yield return reader;
 
-            callback(reader.text);
+                callback(reader.text);
+            }
         }
 
         private void OnUILanguageRequested(Events.RequestUILanguageChange evt)
@@ -57,7 +59,7 @@ namespace Renrevel.Locale
 
         private void LoadLocalizedText(string languageFile)
         {
-            _localizedText = new Dictionary<LocalizationKey, string>();
+            var localizedText = _localizedText = new Dictionary<LocalizationKey, string>();
 
             string filePath = Path.Combine(Application.streamingAssetsPath, "Locale/" + languageFile.ToUpper() + ".json");
 
@@ -71,10 +73,10 @@ namespace Renrevel.Locale
 
                     for (int i = 0; i < loadedData.items.Length; i++)
                     {
-                        _localizedText.Add(loadedData.items[i].key, loadedData.items[i].value);
+                        localizedText.Add(loadedData.items[i].key, loadedData.items[i].value);
                     }
 
-                    Logger.Log("LANGUAGE FILE CONTAINS " + _localizedText.Count + " ENTRIES");
+                    Logger.Log("LANGUAGE FILE CONTAINS " + localizedText.Count + " ENTRIES");
 
                     EventManager.Invoke<Events.UILanguageChangedEvent>();
                 }
