@@ -156,10 +156,11 @@ namespace Renrevel.Tests
         {
             int day = Mathf.Clamp(System.DateTime.Now.DayOfYear - 1, 0, 364);
             string puzzle = GameSession.Puzzle(day, true);
+            string solution = GameSession.Solution(day, true);
             using (var game = new GameSession())
             {
                 game.Run("click MainMenuView 4", "frames 24", "click GameColorPaletteSelectionView 4");
-                int cell = Enumerable.Range(0, 81).First(i => puzzle[i] == '0' && GameSession.Solution(day, true)[i] == '5');
+                int cell = Enumerable.Range(0, 81).First(i => puzzle[i] == '0' && solution[i] == '5');
                 game.Run("tap " + cell, "key escape", "click PopupView 1", "frames 24", "click MainMenuView 4", "frames 24", "click PopupView 1");
                 Assert.Equal('5', Grid.CellsAsString[cell]);
 
