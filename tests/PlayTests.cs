@@ -206,12 +206,13 @@ namespace Renrevel.Tests
             using (var game = new GameSession())
             {
                 game.OpenLevel(0);
-                game.Run("frames 48", "click GamePauseView 1");
+                game.Run("frames 48", "click GameOptionsView 1", "click GamePauseView 1");
                 string paused = game.ViewLine("GameTimerView");
                 game.Run("frames 48");
                 Assert.Equal(paused, game.ViewLine("GameTimerView"));
                 game.Run("click GamePauseView 1", "frames 48");
                 Assert.NotEqual(paused, game.ViewLine("GameTimerView"));
+                Assert.DoesNotContain("[7]", game.ViewLine("GameOptionsView"));
             }
         }
 
